@@ -31,6 +31,7 @@ public class Program
 			menu.clickClip = click;
 			menu.adssObj = new GameObject( "Ads" );
 			new GameObject( "GoogleAnalytics" ).AddComponent<GoogleAnalyticsV3>();
+			new GameObject( "Fader" ).tag = "Fader";
 		};
 		Engine.Levels["MissionSelection"] = () =>
 		{

@@ -69,6 +69,13 @@ public class MainMenuUiController : MonoBehaviour
 		}
 	}
 
+	void faderOut()
+	{
+		GameObject fader = GameObject.FindGameObjectWithTag ( "Fader" );
+		if( fader != null )
+			Destroy ( fader );
+	}
+
 	void showBanner()
 	{
 		GameObject admob = GameObject.FindGameObjectWithTag ( "Admob" );

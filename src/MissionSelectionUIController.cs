@@ -26,7 +26,7 @@ public class MissionSelectionUIController : MonoBehaviour
 		}
 		
 		GameObject admob = GameObject.FindGameObjectWithTag ( "Admob" );
-		int buyprefs = PlayerPrefs.GetInt( "buy", 0);
+		int buyprefs = PlayerPrefs.GetInt( "AddsBought", 0);
 		
 		if( admob != null && buyprefs == 0) 
 		{	

@@ -51,6 +51,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void FaderGoesAfterSixTenths()
+	{
+		Application.LoadLevel( "MainMenu" );
+		Engine.Frame();
+		Engine.Frame();
+		Assert.NotNull( Find( "Fader" ) );
+		Engine.Run();
+		Assert.Null( Find( "Fader" ) );
+		Assert.Equal( 0, Reported( "Trying to Invoke" ) );
+	}
+
+	[Fact]
 	public void PlayClicksThenLoadsMissionSelection()
 	{
 		Load( "MainMenu" );
@@ -117,6 +129,16 @@ public class GameTests
 		Engine.Reports.Clear();
 		Load( "MainMenu" );
 		Assert.Null( Find( "Ads" ) );
+		Assert.Equal( 0, Reported( "Admob ShowBanner" ) );
+	}
+
+	[Fact]
+	public void PickerShowsNoBannerOnceAdsAreBought()
+	{
+		Load( "MainMenu" );
+		Find( "MainMenu" ).SendMessage( "PurchaseSuccesCb", 0 );
+		Engine.Reports.Clear();
+		Load( "MissionSelection" );
 		Assert.Equal( 0, Reported( "Admob ShowBanner" ) );
 	}
 
