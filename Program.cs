@@ -65,7 +65,7 @@ public class Program
 			target.SendMessage( "OnSliderChange", value );
 		}
 		// As in NGUI, a button whose collider is off takes no tap.
-		else if( ( target.collider == null || target.collider.enabled ) && target.components.Any( c => c.GetType().GetMethod( words[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes ) != null ) )
+		else if( ( target.collider == null || target.collider.enabled ) && target.components.OfType<MonoBehaviour>().Any( c => c.GetType().GetMethod( words[1], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes ) != null ) )
 			target.SendMessage( words[1] );
 		else
 			Console.WriteLine( "No tap: " + line );
