@@ -120,7 +120,7 @@ public class MainMenuUiController : MonoBehaviour
 		
 		// Parenting it here with zero offset and unit scale puts the panel in the menu's own
 		// space. Its QuitUI tag is how Update finds it.
-		GameObject quitUI = (GameObject)Instantiate( Resources.Load("QuitUI")) as GameObject;
+		GameObject quitUI = (GameObject)Instantiate( Resources.Load("QuitUI"));
 		quitUI.transform.parent = this.transform;
 		quitUI.transform.localPosition = new Vector3(0f,0f,0f);
 		quitUI.transform.localScale = new Vector3(1f,1f,1f);
@@ -163,7 +163,7 @@ public class MainMenuUiController : MonoBehaviour
 			break;
 			
 		case 1:
-			GameObject settings = (GameObject)Instantiate( Resources.Load("Settings")) as GameObject;
+			GameObject settings = (GameObject)Instantiate( Resources.Load("Settings"));
 			settings.transform.parent = this.transform;
 			settings.transform.localPosition = new Vector3(0f,0f,0f);
 			settings.transform.localScale = new Vector3(1f,1f,1f);
