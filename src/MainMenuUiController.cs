@@ -122,8 +122,8 @@ public class MainMenuUiController : MonoBehaviour
 		// space. Its QuitUI tag is how Update finds it.
 		GameObject quitUI = (GameObject)Instantiate( Resources.Load("QuitUI"));
 		quitUI.transform.parent = this.transform;
-		quitUI.transform.localPosition = new Vector3(0f,0f,0f);
-		quitUI.transform.localScale = new Vector3(1f,1f,1f);
+		quitUI.transform.localPosition = Vector3.zero;
+		quitUI.transform.localScale = Vector3.one;
 		
 		GameObject admob = GameObject.FindGameObjectWithTag ( "Admob" );
 		if( admob != null )
@@ -165,8 +165,8 @@ public class MainMenuUiController : MonoBehaviour
 		case 1:
 			GameObject settings = (GameObject)Instantiate( Resources.Load("Settings"));
 			settings.transform.parent = this.transform;
-			settings.transform.localPosition = new Vector3(0f,0f,0f);
-			settings.transform.localScale = new Vector3(1f,1f,1f);
+			settings.transform.localPosition = Vector3.zero;
+			settings.transform.localScale = Vector3.one;
 			break;
 			
 		case 2:

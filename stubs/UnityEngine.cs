@@ -87,9 +87,7 @@ namespace UnityEngine
 
 	public struct Vector3
 	{
-		public Vector3( float x, float y, float z )
-		{
-		}
+		public static readonly Vector3 zero, one;
 	}
 
 	public class Object
